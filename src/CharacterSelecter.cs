@@ -218,7 +218,7 @@ public class CharacterSelecter : MonoBehaviour {
         if (File.Exists(Application.persistentDataPath + "/MapData.sam"))
         {
             BinaryFormatter bf = new BinaryFormatter();
-            bf.Binder = new SaveDataBinder();
+            bf.Binder = new ShopDataBinder();
             FileStream file = File.Open(Application.persistentDataPath + "/MapData.sam", FileMode.Open);
             MapData data = (MapData)bf.Deserialize(file);
             int stop = 0;
@@ -279,7 +279,7 @@ public class CharacterSelecter : MonoBehaviour {
         if (File.Exists(Application.persistentDataPath + "/HeroData.sam"))
         {
             BinaryFormatter bf = new BinaryFormatter();
-            bf.Binder = new SaveDataBinder();
+            bf.Binder = new ShopDataBinder();
             FileStream file = File.Open(Application.persistentDataPath + "/HeroData.sam", FileMode.Open);
             HeroData data = (HeroData)bf.Deserialize(file);
             int stop = 0;
@@ -312,7 +312,7 @@ public class CharacterSelecter : MonoBehaviour {
         if (File.Exists(Application.persistentDataPath + "/CurWPNData.sam"))
         {
             BinaryFormatter bf = new BinaryFormatter();
-            bf.Binder = new SaveDataBinder();
+            bf.Binder = new ShopDataBinder();
             FileStream file = File.Open(Application.persistentDataPath + "/CurWPNData.sam", FileMode.Open);
             CurWeapon data = (CurWeapon)bf.Deserialize(file);
             selectedWeaponId = data.selectedWeapon;
@@ -327,7 +327,7 @@ public class CharacterSelecter : MonoBehaviour {
 /// Only the three save classes may be rebuilt. Any other type name throws SerializationException,
 /// and the assembly name is ignored.
 /// </summary>
-sealed class SaveDataBinder : SerializationBinder
+sealed class ShopDataBinder : SerializationBinder
 {
     public override System.Type BindToType(string assemblyName, string typeName)
     {
