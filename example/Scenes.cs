@@ -487,6 +487,7 @@ public static class Scenes
 		count.uiAnim = ui.AddComponent<Animator> ();
 		count.blastPos = Obj ("BlastPos").transform;
 		count.punch = Clip ();
+		UIControl ();
 	}
 
 	static GameObject Ragdoll (string name)

@@ -22,7 +22,9 @@ namespace UnityEngine
 		static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo> ();
 		static bool building;
 		static int pendingLoad = -1;
-		static float fixedClock;
+		static float fixedClock, loadWait;
+		/// <summary>Real seconds that an asynchronous scene load takes.</summary>
+		public const float AsyncLoadSeconds = 2;
 		internal static AsyncOperation pendingOperation;
 
 		/// <summary>Builds the objects of scene n; called when scene n loads.</summary>
@@ -108,7 +110,8 @@ namespace UnityEngine
 					coroutines.Remove (c);
 
 			Input.EndFrame ();
-			if (pendingLoad >= 0) {
+			loadWait -= dt;
+			if (pendingLoad >= 0 && loadWait <= 0) {
 				int n = pendingLoad;
 				pendingLoad = -1;
 				LoadScene (n);
@@ -122,7 +125,11 @@ namespace UnityEngine
 				Frame (step);
 		}
 
-		internal static void RequestLoad (int n) => pendingLoad = n;
+		internal static void RequestLoad (int n, float wait)
+		{
+			pendingLoad = n;
+			loadWait = wait;
+		}
 
 		static void RunInvokes ()
 		{

@@ -32,11 +32,11 @@ namespace UnityEngine
 			quitCalled = false;
 		}
 
-		public static void LoadLevel (int index) => Engine.RequestLoad (index);
+		public static void LoadLevel (int index) => Engine.RequestLoad (index, 0);
 
 		public static AsyncOperation LoadLevelAsync (int index)
 		{
-			Engine.RequestLoad (index);
+			Engine.RequestLoad (index, Engine.AsyncLoadSeconds);
 			return Engine.pendingOperation = new AsyncOperation ();
 		}
 
