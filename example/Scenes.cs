@@ -22,8 +22,12 @@ public static class Scenes
 		"BlackPistol", "heavyPistol", "pixelGun", "MiniShotGun", "ShotGun", "ak47", "AssaultRifle", "G3", "RifleMachine",
 		"UZI", "MiniUZI", "DoggyGun", "LaserGun", "MachineGun", "GrenadeGun", "Sniper", "RocketLauncher" };
 
+	/// <summary>The project's physics layer for bullets, which do not hit each other.</summary>
+	public const int BulletLayer = 8;
+
 	public static void Build (int scene)
 	{
+		Physics.IgnoreLayerCollision (BulletLayer, BulletLayer);
 		switch (scene) {
 		case 0: Add<introSkipper> ("Intro").delay = 3; break;
 		case 1: Boot (); break;
@@ -139,6 +143,7 @@ public static class Scenes
 	static GameObject Bullet (string name, int damage, Action<Bull> kind = null)
 	{
 		GameObject g = Prefab (name, "Bullet");
+		g.layer = BulletLayer;
 		g.AddComponent<Rigidbody> ();
 		var bull = g.AddComponent<Bull> ();
 		bull.bullDamage = damage;
@@ -320,7 +325,7 @@ public static class Scenes
 		pow.slowRect = Add<RectTransform> ("SlowBar", ui.transform);
 		pow.shieldRect = Add<RectTransform> ("ShieldBar", ui.transform);
 		foreach (RectTransform r in new[] { pow.fastRect, pow.slowRect, pow.shieldRect })
-			Bar ("Timer", r.transform);
+			Bar ("Countdown", r.transform);
 		pow.fastTime = pow.shieldTime = 10;
 		pow.slowTime = 5;
 		var hud = Obj ("HUD", ui.transform);
@@ -367,6 +372,8 @@ public static class Scenes
 			Obj ("ZombieSpawn", game.transform, pos: p);
 		logic.spawnPos = Array.ConvertAll (new[] { 0, 1, -1 }, x => Obj ("HeroSpawn", pos: new Vector3 (x, Ground, 0)).transform);
 		logic.IsEndless = endless;
+		foreach (string clip in new[] { "blast", "waveJingle", "thunderClap", "click" })
+			Set (logic, clip, Clip ());
 		logic.cams = cams;
 		logic.killCountText = Label ("Kills", hud.transform, "0");
 		logic.waveText = Label ("Wave", hud.transform, "WAVE 1");

@@ -103,7 +103,9 @@ public class Counter : MonoBehaviour {
 
 	void CountCoin () {
 		if (coinCount < coinPicked) {
-			if (coinPicked - coinCount > 1) {
+			// Steps by 3 only while at least 3 remain, so the coin count lands exactly on
+			// coinPicked.
+			if (coinPicked - coinCount > 2) {
 				coinCount += 3;
 			} else {
 				coinCount += 1;

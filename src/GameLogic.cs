@@ -381,9 +381,8 @@ public class GameLogic : MonoBehaviour {
    }
 
     public void KillCounter(){
-        // The label is set before incrementing, so it shows the count before this kill.
-        killCountText.text=killCount.ToString();
         killCount++;
+        killCountText.text=killCount.ToString();
         RemainCounter();
     }
 

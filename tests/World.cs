@@ -27,6 +27,27 @@ static class World
 		Engine.Frame (1 / 60f);
 	}
 
+	/// <summary>Boots, then loads a level scene and runs its first frame.</summary>
+	public static GameLogic ToLevel (int scene)
+	{
+		ToMenu ();
+		Engine.LoadScene (scene);
+		Engine.Frame (1 / 60f);
+		return Find<GameLogic> ();
+	}
+
+	public static PlayerScript Hero => GameObject.FindGameObjectWithTag ("Player").GetComponent<PlayerScript> ();
+
+	public static RagZomControl[] Zombies => Object.FindObjectsOfType<RagZomControl> ().Where (z => !z.isDead).ToArray ();
+
+	/// <summary>Frames until done, for at most seconds.</summary>
+	public static bool Until (System.Func<bool> done, float seconds)
+	{
+		for (float t = 0; t < seconds && !done (); t += 1 / 60f)
+			Engine.Frame (1 / 60f);
+		return done ();
+	}
+
 	public static T Find<T> () where T : Object => Object.FindObjectsOfType<T> ().FirstOrDefault ();
 
 	public static T Named<T> (string name) => GameObject.Find (name).GetComponent<T> ();

@@ -22,6 +22,7 @@ namespace UnityEngine
 		public AudioClip clip;
 		public float pitch = 1, volume = 1;
 		public bool isPlaying { get; private set; }
+		bool paused;
 		/// <summary>Every clip played, for the host to read.</summary>
 		public readonly List<AudioClip> played = new List<AudioClip> ();
 
@@ -29,8 +30,8 @@ namespace UnityEngine
 		public void PlayOneShot (AudioClip c) => played.Add (c);
 		public void PlayOneShot (AudioClip c, float volumeScale) => played.Add (c);
 		public void Stop () => isPlaying = false;
-		public void Pause () => isPlaying = false;
-		public void UnPause () => isPlaying = true;
+		public void Pause () { paused = isPlaying; isPlaying = false; }
+		public void UnPause () { isPlaying |= paused; paused = false; }
 	}
 
 	public class Animator : Behaviour

@@ -92,11 +92,17 @@ namespace UnityEngine
 	public static class Physics
 	{
 		internal static readonly HashSet<(Collider, Collider)> contacts = new HashSet<(Collider, Collider)> ();
+		static readonly HashSet<(int, int)> ignored = new HashSet<(int, int)> ();
+
+		/// <summary>The project's layer collision matrix: colliders on these two layers never touch.</summary>
+		public static void IgnoreLayerCollision (int layer1, int layer2)
+		{
+			ignored.Add ((layer1, layer2));
+			ignored.Add ((layer2, layer1));
+		}
 
 		static List<Collider> Colliders () =>
 			Engine.Live ().SelectMany (g => g.components.OfType<Collider> ()).Where (c => c.enabled).ToList ();
-
-		static bool Touch (Collider a, Collider b) => Vector3.Distance (a.transform.position, b.transform.position) < a.reach + b.reach;
 
 		/// <summary>One fixed step: bodies move, then overlapping pairs get enter, stay and exit messages.</summary>
 		internal static void Step (float dt)
@@ -105,13 +111,16 @@ namespace UnityEngine
 				if (!r.isKinematic) r.position += r.velocity * dt;
 
 			List<Collider> all = Colliders ();
+			var roots = all.ConvertAll (c => Engine.Root (c));
+			var bodies = all.ConvertAll (c => c.body != null);
+			var centres = all.ConvertAll (c => c.transform.position);
+			var reaches = all.ConvertAll (c => c.reach);
+			var layers = all.ConvertAll (c => c.gameObject.layer);
 			var now = new HashSet<(Collider, Collider)> ();
 			for (int i = 0; i < all.Count; i++)
-				for (int j = i + 1; j < all.Count; j++) {
-					Collider a = all[i], b = all[j];
-					if (Engine.Root (a) == Engine.Root (b) || (a.body == null && b.body == null) || !Touch (a, b)) continue;
-					now.Add ((a, b));
-				}
+				for (int j = i + 1; j < all.Count; j++)
+					if (roots[i] != roots[j] && (bodies[i] || bodies[j]) && !ignored.Contains ((layers[i], layers[j])) && Vector3.Distance (centres[i], centres[j]) < reaches[i] + reaches[j])
+						now.Add ((all[i], all[j]));
 			foreach (var (a, b) in contacts.Where (p => !now.Contains (p)).ToList ())
 				if (a.enabled && b.enabled && a.gameObject.activeInHierarchy && b.gameObject.activeInHierarchy)
 					Message (a, b, "Exit");
@@ -171,6 +180,7 @@ namespace UnityEngine
 		}
 	}
 
+	/// <summary>Walks straight to its destination, facing the way it goes.</summary>
 	public class NavMeshAgent : Behaviour
 	{
 		public float speed = 3.5f;
@@ -184,8 +194,11 @@ namespace UnityEngine
 
 		internal void Move (float dt)
 		{
-			if (destination.HasValue)
-				transform.position = Vector3.MoveTowards (transform.position, destination.Value, speed * dt);
+			if (!destination.HasValue) return;
+			Vector3 way = destination.Value - transform.position;
+			way.y = 0;
+			if (way.magnitude > 0.01f) transform.rotation = Quaternion.LookRotation (way);
+			transform.position = Vector3.MoveTowards (transform.position, destination.Value, speed * dt);
 		}
 	}
 }
