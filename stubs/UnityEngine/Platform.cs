@@ -30,6 +30,7 @@ namespace UnityEngine
 			loadedLevel = 0;
 			openedURL = null;
 			quitCalled = false;
+			Screen.SetResolution (1920, 1080, true);
 		}
 
 		public static void LoadLevel (int index) => Engine.RequestLoad (index, 0);
