@@ -200,7 +200,6 @@ public static class Scenes
 		menu.vidButton = Add<Image> ("GiftButton");
 		menu.coinsCount = Add<Text> ("Coins");
 		menu.greyGift = new Sprite ();
-		menu.modeUI = Obj ("Modes");
 		menu.checkMark = Obj ("CheckMark", active: false);
 		menu.DoublerConfirm = Obj ("DoublerConfirm", active: false);
 
@@ -309,7 +308,6 @@ public static class Scenes
 		control.weaponDesc = Add<Text> ("WeaponDesc");
 		control.buyCanvas = Obj ("BuyCanvas", active: false);
 		control.LockPS = Add<ParticleSystem> ("LockPs", Obj ("LockFx").transform);
-		control.menuCanvas = Add<Canvas> ("MenuCanvas");
 		control.shopCanvas = Add<Canvas> ("ShopCanvas", active: false);
 		control.bulb = Add<Light> ("Bulb");
 		control.selectedSprite = Obj ("Selected").transform;
@@ -492,8 +490,6 @@ public static class Scenes
 		count.timeText = Label ("Time", Obj ("TimeRow", ui.transform, active: false).transform, "0");
 		count.fallPoint = 5;
 		count.uiAnim = ui.AddComponent<Animator> ();
-		count.blastPos = Obj ("BlastPos").transform;
-		count.punch = Clip ();
 		UIControl ();
 	}
 

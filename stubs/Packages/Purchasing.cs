@@ -8,7 +8,7 @@ using System.Linq;
 namespace UnityEngine.Purchasing
 {
 	public enum ProductType { Consumable, NonConsumable }
-	public enum PurchaseProcessingResult { Complete, Pending }
+	public enum PurchaseProcessingResult { Complete }
 	public enum PurchaseFailureReason { PaymentDeclined }
 	public enum InitializationFailureReason { PurchasingUnavailable }
 

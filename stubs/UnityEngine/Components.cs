@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum AvatarIKGoal { LeftFoot, RightFoot, LeftHand, RightHand }
+	public enum AvatarIKGoal { LeftHand }
 
 	public class AudioClip : Object { }
 	public class Texture : Object { }
@@ -48,8 +48,6 @@ namespace UnityEngine
 		public void SetFloat (string name, float value, float dampTime, float deltaTime) => parameters[name] = value;
 		/// <summary>A bool's or a trigger's state.</summary>
 		public bool GetBool (string name) => parameters.TryGetValue (name, out object v) && (bool)v;
-		public int GetInteger (string name) => parameters.TryGetValue (name, out object v) ? (int)v : 0;
-		public float GetFloat (string name) => parameters.TryGetValue (name, out object v) ? (float)v : 0;
 
 		public void SetIKPositionWeight (AvatarIKGoal goal, float value) { }
 		public void SetIKRotationWeight (AvatarIKGoal goal, float value) { }

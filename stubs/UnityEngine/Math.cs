@@ -33,8 +33,6 @@ namespace UnityEngine
 		public static Vector3 operator / (Vector3 a, float d) => new Vector3 (a.x / d, a.y / d, a.z / d);
 		public static bool operator == (Vector3 a, Vector3 b) => (a - b).sqrMagnitude < 1e-10f;
 		public static bool operator != (Vector3 a, Vector3 b) => !(a == b);
-		public static implicit operator Vector2 (Vector3 v) => new Vector2 (v.x, v.y);
-		public static implicit operator Vector3 (Vector2 v) => new Vector3 (v.x, v.y, 0);
 		public float sqrMagnitude => x * x + y * y + z * z;
 		public float magnitude => (float)Math.Sqrt (sqrMagnitude);
 		public Vector3 normalized { get { float m = magnitude; return m > 1e-5f ? this / m : zero; } }

@@ -130,7 +130,6 @@ namespace UnityEngine
 		public void Rotate (Vector3 eulers) => localRotation = localRotation * Quaternion.Euler (eulers);
 		public void Rotate (float x, float y, float z) => Rotate (new Vector3 (x, y, z));
 		public void LookAt (Vector3 worldPosition, Vector3 worldUp) => rotation = Quaternion.LookRotation (worldPosition - position, worldUp);
-		public void LookAt (Transform target) => LookAt (target.position, Vector3.up);
 		public Vector3 InverseTransformDirection (Vector3 direction) => Quaternion.Inverse (rotation) * direction;
 	}
 

@@ -10,7 +10,6 @@ namespace UnityEngine
 
 	public class Rigidbody : Component
 	{
-		public float mass = 1;
 		public Vector3 velocity, angularVelocity;
 		public bool isKinematic;
 		public Vector3 position { get => transform.position; set => transform.position = value; }
@@ -18,10 +17,10 @@ namespace UnityEngine
 		public void MovePosition (Vector3 p) => transform.position = p;
 
 		public void AddForce (Vector3 force, ForceMode mode = ForceMode.Force) =>
-			velocity += force / mass * (mode == ForceMode.Impulse ? 1 : Time.fixedDeltaTime);
+			velocity += force * (mode == ForceMode.Impulse ? 1 : Time.fixedDeltaTime);
 
 		public void AddTorque (Vector3 torque, ForceMode mode = ForceMode.Force) =>
-			angularVelocity += torque / mass * (mode == ForceMode.Impulse ? 1 : Time.fixedDeltaTime);
+			angularVelocity += torque * (mode == ForceMode.Impulse ? 1 : Time.fixedDeltaTime);
 
 		/// <summary>A push away from the point, less with distance and none at the radius; upwards lowers the point.</summary>
 		public void AddExplosionForce (float force, Vector3 explosionPosition, float radius, float upwardsModifier = 0, ForceMode mode = ForceMode.Force)

@@ -10,8 +10,8 @@ namespace UnityEngine
 {
 	public enum RuntimePlatform { OSXPlayer, IPhonePlayer, Android }
 	public enum KeyCode { Escape, Space }
-	public enum TouchPhase { Began, Moved, Stationary, Ended }
-	public enum LightShadows { None, Hard, Soft }
+	public enum TouchPhase { Began, Moved }
+	public enum LightShadows { None, Hard }
 
 	public static class Application
 	{
@@ -160,7 +160,7 @@ namespace UnityEngine
 
 namespace UnityEngine.Rendering
 {
-	public enum AmbientMode { Skybox, Trilight, Flat }
+	public enum AmbientMode { Skybox, Flat }
 }
 
 namespace UnityEngine.SceneManagement
