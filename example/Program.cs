@@ -11,7 +11,7 @@ using UnityEngine.UI;
 /// </summary>
 static class Program
 {
-	const float Step = 1 / 30f;
+	const float Step = 1 / 30f, FireSeconds = 10;
 
 	static int Main (string[] args)
 	{
@@ -36,8 +36,10 @@ static class Program
 		string hud = "";
 		fire.OnPointerDown (new PointerEventData ());
 		for (float t = 0; Application.loadedLevel == 4 && t < 300; t += Step) {
-			if (fire.touched && t > 40)
+			if (fire.touched && Time.timeSinceLevelLoad > FireSeconds) {
 				fire.OnPointerUp (new PointerEventData ());
+				Console.WriteLine ("(fire button released)");
+			}
 			var target = UnityEngine.Object.FindObjectsOfType<RagZomControl> ().Where (z => !z.isDead)
 				.OrderBy (z => Vector3.Distance (z.transform.position, player.position)).FirstOrDefault ();
 			if (target != null) {

@@ -14,8 +14,8 @@ public class Advertisements : MonoBehaviour, IRewardedVideoAdListener {
 	public InGameProgress progress;
 	public int GiftAd_Num;
 	public bool IsDoublerAd;
-	public int giftCoins = 50;
-	public string appKey;
+	[SerializeField] int giftCoins = 50;
+	[SerializeField] string appKey;
 
 	bool rewardPending;
 	MenuManager rewardMenu;

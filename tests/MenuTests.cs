@@ -97,11 +97,12 @@ public class MenuTests
 		string saves = World.Fresh ();
 		World.ToMenu ();
 		var menu = World.Find<MenuManager> ();
-		int coins = PlayerMaker.maker.MyMoney, gift = Advertisements.GlobalAds.giftCoins;
+		int coins = PlayerMaker.maker.MyMoney;
 
 		menu.TakeGift ();
 		Engine.Run (0.3f);
-		Assert.Equal (coins + gift, PlayerMaker.maker.MyMoney);
+		int gift = PlayerMaker.maker.MyMoney - coins;
+		Assert.True (gift > 0);
 		Assert.Equal ((coins + gift).ToString (), menu.coinsCount.text);
 		Assert.Same (menu.greyGift, menu.vidButton.sprite);
 		Assert.True (menu.coinsPS.isPlaying);

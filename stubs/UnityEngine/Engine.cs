@@ -24,7 +24,7 @@ namespace UnityEngine
 		static int pendingLoad = -1;
 		static float fixedClock, loadWait;
 		/// <summary>Real seconds that an asynchronous scene load takes.</summary>
-		public const float AsyncLoadSeconds = 2;
+		internal const float AsyncLoadSeconds = 2;
 		internal static AsyncOperation pendingOperation;
 
 		/// <summary>Builds the objects of scene n; called when scene n loads.</summary>

@@ -103,22 +103,24 @@ namespace UnityEngine
 		static List<Collider> Colliders () =>
 			Engine.Live ().SelectMany (g => g.components.OfType<Collider> ()).Where (c => c.enabled).ToList ();
 
-		/// <summary>One fixed step: bodies move, then overlapping pairs get enter, stay and exit messages.</summary>
+		/// <summary>
+		/// One fixed step: bodies move, then overlapping pairs with at least one body, other than two
+		/// colliders of one body, get enter, stay and exit messages.
+		/// </summary>
 		internal static void Step (float dt)
 		{
 			foreach (Rigidbody r in Engine.Live ().SelectMany (g => g.components.OfType<Rigidbody> ()).ToList ())
 				if (!r.isKinematic) r.position += r.velocity * dt;
 
 			List<Collider> all = Colliders ();
-			var roots = all.ConvertAll (c => Engine.Root (c));
-			var bodies = all.ConvertAll (c => c.body != null);
+			var bodies = all.ConvertAll (c => c.body);
 			var centres = all.ConvertAll (c => c.transform.position);
 			var reaches = all.ConvertAll (c => c.reach);
 			var layers = all.ConvertAll (c => c.gameObject.layer);
 			var now = new HashSet<(Collider, Collider)> ();
 			for (int i = 0; i < all.Count; i++)
 				for (int j = i + 1; j < all.Count; j++)
-					if (roots[i] != roots[j] && (bodies[i] || bodies[j]) && !ignored.Contains ((layers[i], layers[j])) && Vector3.Distance (centres[i], centres[j]) < reaches[i] + reaches[j])
+					if ((bodies[i] != null || bodies[j] != null) && bodies[i] != bodies[j] && !ignored.Contains ((layers[i], layers[j])) && Vector3.Distance (centres[i], centres[j]) < reaches[i] + reaches[j])
 						now.Add ((all[i], all[j]));
 			foreach (var (a, b) in contacts.Where (p => !now.Contains (p)).ToList ())
 				if (a.enabled && b.enabled && a.gameObject.activeInHierarchy && b.gameObject.activeInHierarchy)
