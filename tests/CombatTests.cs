@@ -29,6 +29,22 @@ public class CombatTests
 		return z.GetComponent<RagZomControl> ();
 	}
 
+	static Dog DogAt (Vector3 offset, int health = 200)
+	{
+		var dogObject = new GameObject ("Dog") { tag = "Dog" };
+		dogObject.SetActive (false);
+		dogObject.AddComponent<CapsuleCollider> ();
+		dogObject.AddComponent<NavMeshAgent> ();
+		dogObject.AddComponent<AudioSource> ();
+		dogObject.AddComponent<Animator> ();
+		var dog = dogObject.AddComponent<Dog> ();
+		dog.startHealth = health;
+		dog.bloodHit = new GameObject ("DogBlood").AddComponent<ParticleSystem> ();
+		dog.transform.position = World.Hero.transform.position + offset;
+		dogObject.SetActive (true);
+		return dog;
+	}
+
 	[Theory]
 	[InlineData (0, 1)]
 	[InlineData (3, 2)]
@@ -161,16 +177,7 @@ public class CombatTests
 	public void DogsAndDronesAreShotAndCarsAndMeteorsKill ()
 	{
 		var logic = Level (0);
-		var dogObject = new GameObject ("Dog") { tag = "Dog" };
-		dogObject.SetActive (false);
-		dogObject.AddComponent<CapsuleCollider> ();
-		dogObject.AddComponent<NavMeshAgent> ();
-		dogObject.AddComponent<AudioSource> ();
-		dogObject.AddComponent<Animator> ();
-		var dog = dogObject.AddComponent<Dog> ();
-		dog.bloodHit = new GameObject ("DogBlood").AddComponent<ParticleSystem> ();
-		dog.transform.position = World.Hero.transform.position + new Vector3 (0, 0, 3);
-		dogObject.SetActive (true);
+		Dog dog = DogAt (new Vector3 (0, 0, 3));
 		Fire.OnPointerDown (new PointerEventData ());
 		Engine.Run (1.5f);
 		Assert.True (dog.bloodHit.isPlaying);
@@ -219,5 +226,26 @@ public class CombatTests
 		meteor.transform.position = World.Hero.transform.position;
 		Engine.Run (0.1f);
 		Assert.Equal (0, World.Hero.health);
+	}
+
+	[Fact]
+	public void DogsDieOnlyBelowZeroAndPoolsGrowOnlyWhenAllowed ()
+	{
+		Level (0);
+		Dog dog = DogAt (new Vector3 (8, 0, 8), 50);
+		dog.TakeDamage (50);
+		Assert.False (dog.GetComponent<Animator> ().GetBool ("Die"));
+		dog.TakeDamage (1);
+		Assert.True (dog.GetComponent<Animator> ().GetBool ("Die"));
+
+		var pool = MyObjectPool.myPool;
+		var simples = Enumerable.Range (0, 6).Select (i => pool.GetSimple ()).Select (z => { z.SetActive (true); return z; }).ToList ();
+		Assert.Equal (6, simples.Distinct ().Count ());
+		pool.canGrow = false;
+		while (pool.GetBeard () is GameObject beard) beard.SetActive (true);
+		Assert.Equal (5, World.Zombies.Count (z => z.name == "Beard(Clone)"));
+		pool.canGrow = true;
+		while (pool.GetBomb () is GameObject bomb) bomb.SetActive (true);
+		Assert.Equal (2, pool.pooledBomb.Count);
 	}
 }
