@@ -33,7 +33,7 @@ namespace UnityEngine
 		/// <summary>An empty world with fresh time and input, its saves kept in dataPath.</summary>
 		public static void Reset (string dataPath)
 		{
-			foreach (GameObject g in objects) g.destroyed = true;
+			objects.ForEach (Destroy);
 			objects.Clear (); invokes.Clear (); coroutines.Clear ();
 			pendingLoad = -1; fixedClock = 0; pendingOperation = null;
 			Time.Reset ();
@@ -53,7 +53,7 @@ namespace UnityEngine
 		public static void LoadScene (int n)
 		{
 			foreach (GameObject g in objects.Where (g => !Root (g).keep && !InPrefab (g)).ToList ()) {
-				g.destroyed = true;
+				Destroy (g);
 				objects.Remove (g);
 			}
 			invokes.RemoveAll (i => i.target.destroyed || i.target.gameObject.destroyed);
@@ -123,6 +123,12 @@ namespace UnityEngine
 		{
 			for (float t = 0; t < seconds - 1e-4f; t += step)
 				Frame (step);
+		}
+
+		static void Destroy (GameObject g)
+		{
+			g.destroyed = true;
+			g.components.ForEach (c => c.destroyed = true);
 		}
 
 		internal static void RequestLoad (int n, float wait)
