@@ -174,6 +174,8 @@ public static class Scenes
 		var w = g.AddComponent<WeaponControl> ();
 		w.weaponType = type;
 		w.maxCount = 12;
+		// Bullets live 12 units at speed 10, so a whole magazine of the widest pattern (4 a shot) can be in flight.
+		w.pooledAmount = 4 * w.maxCount;
 		w.bullet = bullet;
 		w.spawnLoc = Obj ("SpawnLoc", g.transform, pos: new Vector3 (0, 0, 0.8f)).transform;
 		w.spawnLoc2 = Obj ("SpawnLoc2", g.transform, pos: new Vector3 (0.1f, 0, 0.8f)).transform;
@@ -193,12 +195,13 @@ public static class Scenes
 		cam.AddComponent<Animator> ();
 
 		var menu = Add<MenuManager> ("MenuManager");
-		menu.gameObject.AddComponent<AudioSource> ();
+		menu.gameObject.AddComponent<AudioSource> ().clip = Clip ();
 		menu.CanvasAnim = Add<Animator> ("Canvas");
 		menu.nameAnim = Add<Animator> ("Name");
 		menu.coinsPS = Add<ParticleSystem> ("CoinsPs");
 		menu.vidButton = Add<Image> ("GiftButton");
-		menu.coinsCount = Add<Text> ("Coins");
+		// The menu's one coin label, written by a buy, a gift and the Rate reward.
+		menu.coinsCount = Add<Text> ("MoneyText");
 		menu.greyGift = new Sprite ();
 		menu.checkMark = Obj ("CheckMark", active: false);
 		menu.DoublerConfirm = Obj ("DoublerConfirm", active: false);
@@ -214,6 +217,8 @@ public static class Scenes
 		var loading = UIControl ();
 		var selecter = Add<CharacterSelecter> ("CharacterSelecter");
 		selecter.gameObject.AddComponent<AudioSource> ();
+		Set (selecter, "cheer", Clip ());
+		Set (selecter, "selectSound", Clip ());
 		selecter.herores = new GameObject[HeroNames.Length];
 		for (int i = 0; i < HeroNames.Length; i++) {
 			var hero = Add<HeroShopId> (HeroNames[i], active: false);
@@ -236,7 +241,7 @@ public static class Scenes
 			selecter.maps[i] = map;
 		}
 		selecter.actionText = Add<Text> ("ActionText");
-		selecter.moneyText = Add<Text> ("MoneyText");
+		selecter.moneyText = menu.coinsCount;
 		selecter.nameText = Add<Text> ("NameText");
 		selecter.buyCanvas = Obj ("BuyCanvas", active: false);
 		selecter.bagPs = Add<ParticleSystem> ("BagPs");
@@ -254,8 +259,9 @@ public static class Scenes
 		settings.shadowButton = Knob ("ShadowKnob", settings.settingCanvas.transform);
 		settings.shakeButton = Knob ("ShakeKnob", settings.settingCanvas.transform);
 		settings.menuLight = Add<Light> ("MenuLight");
-		foreach (string stat in new[] { "maxKills", "max_Timed_Kills", "maxTime", "maxWaves", "totalKills", "totalWaves", "coinsCount", "resText" })
+		foreach (string stat in new[] { "maxKills", "max_Timed_Kills", "maxTime", "maxWaves", "totalKills", "totalWaves", "resText" })
 			Set (settings, stat, Add<Text> (stat, settings.statCanvas.transform));
+		settings.coinsCount = menu.coinsCount;
 		settings.onColor = Color.green;
 		settings.offColor = Color.red;
 		settings.rateButton = Obj ("RateButton");
@@ -286,6 +292,8 @@ public static class Scenes
 		cam.AddComponent<Camera> ();
 		cam.AddComponent<AudioSource> ();
 		var control = cam.AddComponent<WPNCamControl> ();
+		Set (control, "selectSound", Clip ());
+		Set (control, "cheer", Clip ());
 		control.gun = new Transform[WeaponNames.Length];
 		for (int i = 0; i < WeaponNames.Length; i++) {
 			var gun = Add<WeaponShopId> (WeaponNames[i], tag: "WPN");
@@ -337,6 +345,10 @@ public static class Scenes
 		var pause = Add<PMenu> ("PauseMenu", ui.transform);
 		pause.gameObject.AddComponent<RectTransform> ().anchoredPosition = new Vector2 (90, 0);
 		pause.Hud = hud;
+		var loading = UIControl ();
+		var back = Add<Button> ("Back", pause.transform);
+		back.onClick.AddListener (() => loading.SetTimeScale (1));
+		back.onClick.AddListener (() => GameObject.FindGameObjectWithTag ("Player").GetComponent<PlayerScript> ().back ());
 		Add<Canvas> ("WCanvas", tag: "WCanvas");
 
 		var box = Obj ("CamBox", tag: "CamBox", pos: new Vector3 (0, Ground + 8, -4));

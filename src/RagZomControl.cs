@@ -291,7 +291,7 @@ public class RagZomControl : MonoBehaviour {
 	{
 		// False means the kill goes to RemainCounter, not KillCounter, so self-detonations are not
 		// counted as player kills.
-		Die (transform.position, 50, 2, true);
+		Die (transform.position, 50, 2, false);
 		Tnt.gameObject.SetActive (false);
 		CancelInvoke ("Bomb");
 

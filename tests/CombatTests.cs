@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -51,16 +52,27 @@ public class CombatTests
 	[InlineData (4, 4)]
 	[InlineData (13, 2)]
 	[InlineData (11, 1)]
-	public void FireButtonShootsTheWeaponsPattern (int weapon, int bullets)
+	[InlineData (14, 1)]
+	public void FireButtonShootsTheWeaponsPatternForAWholeMagazine (int weapon, int bullets)
 	{
 		Level (weapon, shake: true);
 		Vector3 rest = Camera.main.transform.localPosition;
+		bool flashed = false, shaken = false;
+		var perShot = new List<int> ();
+		var distances = new Dictionary<Bull, float> ();
 		Fire.OnPointerDown (new PointerEventData ());
-		Engine.Run (0.15f);
-		Assert.Equal (bullets, Bullets.Length);
-		Assert.True (Gun.flashLight.enabled);
-		Assert.NotEqual (rest, Camera.main.transform.localPosition);
-		Assert.Equal ((Gun.maxCount - 1).ToString (), Gun.bulletCounterText.text);
+		for (int frame = 0; frame < 87; frame++) {
+			Engine.Frame (1 / 60f);
+			// A bullet was just fired when it was not in flight or is back at the muzzle.
+			var now = Bullets.ToDictionary (b => b, b => Vector3.Distance (b.transform.position, Gun.transform.position));
+			int fired = now.Count (b => !distances.TryGetValue (b.Key, out float was) || b.Value < was);
+			if (fired > 0) perShot.Add (fired);
+			distances = now;
+			flashed |= Gun.flashLight.enabled;
+			shaken |= rest != Camera.main.transform.localPosition;
+		}
+		Assert.Equal (Enumerable.Repeat (bullets, 12), perShot);
+		Assert.True (flashed && shaken);
 	}
 
 	[Fact]
@@ -171,6 +183,19 @@ public class CombatTests
 		Engine.Run (0.8f);
 		Assert.True (bomber.isDead);
 		Assert.True (World.Hero.health <= 82);
+	}
+
+	[Fact]
+	public void BomberBlowingItselfUpLeavesTheWaveButIsNoKill ()
+	{
+		var logic = Level (0);
+		RagZomControl bomber = ZombieAt (new Vector3 (-0.5f, 0, 0), MyObjectPool.myPool.GetPunk);
+		Engine.Run (1.3f);
+		Assert.True (bomber.isDead);
+		Assert.Equal (0, logic.killCount);
+		Assert.Equal ("0", logic.killCountText.text);
+		Assert.Equal (1, logic.diedZoms);
+		Assert.Equal ((logic.waveLength - 1).ToString (), logic.zomsRemain.text);
 	}
 
 	[Fact]

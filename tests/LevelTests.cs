@@ -56,6 +56,8 @@ public class LevelTests
 		World.Fresh ();
 		var logic = World.ToLevel (6);
 		World.Hero.health = 1e6f;
+		// Drops are random; with no shield to pick up, the hero's last hurt always lands.
+		MyObjectPool.myPool.pooledShield.Clear ();
 		while (Time.timeSinceLevelLoad < 65)
 			Engine.Frame (0.05f);
 		Assert.Equal ("01:05", Hud ("Timer"));
@@ -168,8 +170,14 @@ public class LevelTests
 		Assert.Equal (4, Application.loadedLevel);
 		Assert.NotSame (logic, World.Find<GameLogic> ());
 		Engine.Frame (1 / 60f);
-		World.Hero.back ();
+		World.Find<GameLogic> ().Pause ();
+		World.Named<Button> ("Back").onClick.Invoke ();
 		Engine.Frame (1 / 60f);
 		Assert.Equal (2, Application.loadedLevel);
+		Assert.Equal (1, Time.timeScale);
+		var main = World.Find<MenuManager> ();
+		main.TakeGift ();
+		Engine.Run (0.3f);
+		Assert.True (main.coinsPS.isPlaying);
 	}
 }

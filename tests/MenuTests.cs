@@ -98,16 +98,20 @@ public class MenuTests
 		World.ToMenu ();
 		var menu = World.Find<MenuManager> ();
 		int coins = PlayerMaker.maker.MyMoney;
+		var label = World.Named<Text> ("MoneyText");
+		Assert.Equal (coins.ToString (), label.text);
 
 		menu.TakeGift ();
 		Engine.Run (0.3f);
 		int gift = PlayerMaker.maker.MyMoney - coins;
 		Assert.True (gift > 0);
-		Assert.Equal ((coins + gift).ToString (), menu.coinsCount.text);
+		Assert.Equal ((coins + gift).ToString (), label.text);
 		Assert.Same (menu.greyGift, menu.vidButton.sprite);
 		Assert.True (menu.coinsPS.isPlaying);
+		Assert.NotNull (Assert.Single (menu.GetComponent<AudioSource> ().played));
 		for (int i = 0; i < 3; i++) menu.TakeGift ();
 		Assert.Equal (coins + 3 * gift, PlayerMaker.maker.MyMoney);
+		Assert.Equal ((coins + 3 * gift).ToString (), label.text);
 		Assert.Equal (3, Advertisements.GlobalAds.GiftAd_Num);
 
 		World.Find<CharacterSelecter> ().MapActionButton (0);

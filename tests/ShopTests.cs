@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using AppodealAds.Unity.Api;
@@ -37,11 +38,15 @@ public class ShopTests
 
 		shop.ActionButton ();
 		var hero = shop.herores[2].GetComponent<HeroShopId> ();
+		var sounds = shop.GetComponent<AudioSource> ().played;
 		Assert.Equal (50, PlayerMaker.maker.MyMoney);
+		Assert.Equal ("50", World.Named<Text> ("MoneyText").text);
 		Assert.True (hero.bought && !hero.Bag.activeSelf && shop.bagPs.isPlaying);
+		Assert.NotNull (Assert.Single (sounds));
 		Assert.Equal ("Select", shop.actionText.text);
 		shop.ActionButton ();
 		Assert.Equal ("Selected", shop.actionText.text);
+		Assert.Equal (2, sounds.Distinct ().Count (c => c != null));
 		Assert.Equal (2, PlayerMaker.maker.currentPlayer);
 		Assert.False (shop.herores[0].GetComponent<HeroShopId> ().selected);
 
@@ -104,6 +109,9 @@ public class ShopTests
 		Input.mousePosition = new Vector3 (Screen.width / 2, Screen.height / 2, 0);
 		Input.mouseDown[0] = true;
 		Frame ();
+		var sounds = shop.GetComponent<AudioSource> ().played;
+		AudioClip select = Assert.Single (sounds);
+		Assert.NotNull (select);
 		Assert.Equal ("BlackPistol", shop.weaponName.text);
 		Assert.Equal ("Selected", shop.ActionText.text);
 		Assert.True (shop.canvasAnim.GetBool ("Zoom"));
@@ -116,6 +124,8 @@ public class ShopTests
 		Assert.Equal (300, PlayerMaker.maker.MyMoney);
 		Assert.False (shop.gun[1].GetComponentInChildren<SpriteRenderer> ().enabled);
 		Assert.True (shop.LockPS.isPlaying);
+		Assert.NotNull (sounds[^1]);
+		Assert.NotSame (select, sounds[^1]);
 		shop.BuyItem ();
 		Assert.Equal ("Selected", shop.ActionText.text);
 		Assert.False (shop.gun[0].GetComponent<WeaponShopId> ().selected);
@@ -199,6 +209,7 @@ public class ShopTests
 		settings.OpenPlayStore ();
 		Assert.StartsWith ("https://play.google.com/store/apps/details", Application.openedURL);
 		Assert.Equal (coins + 80, PlayerMaker.maker.MyMoney);
+		Assert.Equal ((coins + 80).ToString (), World.Named<Text> ("MoneyText").text);
 		Assert.False (settings.rateButton.activeSelf);
 
 		World.Launch (saves);

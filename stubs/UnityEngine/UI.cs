@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine (not the engine itself): the UI components and pointer events as
-// plain data. Nothing is drawn; the host calls the pointer handlers itself.
+// plain data. Nothing is drawn; the host calls the pointer handlers and presses the buttons itself.
 namespace UnityEngine
 {
 	public class RectTransform : Component
@@ -29,6 +29,25 @@ namespace UnityEngine.UI
 		public float minValue = 0, maxValue = 1;
 		float current;
 		public float value { get => current; set => current = Mathf.Clamp (value, minValue, maxValue); }
+	}
+
+	/// <summary>A press is the host calling onClick.Invoke.</summary>
+	public class Button : Behaviour
+	{
+		public readonly Events.UnityEvent onClick = new Events.UnityEvent ();
+	}
+}
+
+namespace UnityEngine.Events
+{
+	public delegate void UnityAction ();
+
+	/// <summary>Calls its listeners in the order they were added.</summary>
+	public class UnityEvent
+	{
+		UnityAction listeners;
+		public void AddListener (UnityAction call) => listeners += call;
+		public void Invoke () => listeners?.Invoke ();
 	}
 }
 
