@@ -174,7 +174,8 @@ public static class Scenes
 		var w = g.AddComponent<WeaponControl> ();
 		w.weaponType = type;
 		w.maxCount = 12;
-		// Bullets live 12 units at speed 10, so a whole magazine of the widest pattern (4 a shot) can be in flight.
+		// Bullets live 12 units at speed 10, so a whole magazine of the widest pattern (4 a shot)
+		// can be in flight.
 		w.pooledAmount = 4 * w.maxCount;
 		w.bullet = bullet;
 		w.spawnLoc = Obj ("SpawnLoc", g.transform, pos: new Vector3 (0, 0, 0.8f)).transform;
