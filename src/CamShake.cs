@@ -20,7 +20,8 @@ public class CamShake : MonoBehaviour {
 	}
 
 	void Update () {
-		if (shakeTimer > 0) {
+		// Game time only: while paused the camera holds still.
+		if (shakeTimer > 0 && Time.deltaTime > 0) {
 			shakeTimer -= Time.deltaTime;
 			if (shakeTimer > 0)
 				transform.localPosition = restPos + Random.insideUnitSphere * shakeAmount;

@@ -55,7 +55,7 @@ public class CombatTests
 	[InlineData (14, 1)]
 	public void FireButtonShootsTheWeaponsPatternForAWholeMagazine (int weapon, int bullets)
 	{
-		Level (weapon, shake: true);
+		var logic = Level (weapon, shake: true);
 		Vector3 rest = Camera.main.transform.localPosition;
 		bool flashed = false, shaken = false;
 		var perShot = new List<int> ();
@@ -70,9 +70,20 @@ public class CombatTests
 			distances = now;
 			flashed |= Gun.flashLight.enabled;
 			shaken |= rest != Camera.main.transform.localPosition;
+			if (fired > 0 && perShot.Count == 6) {
+				// Paused mid-shake, the camera holds still.
+				Vector3 held = Camera.main.transform.localPosition;
+				logic.Pause ();
+				Engine.Run (10 / 60f);
+				Assert.Equal (held, Camera.main.transform.localPosition);
+				logic.UnPause ();
+			}
 		}
 		Assert.Equal (Enumerable.Repeat (bullets, 12), perShot);
 		Assert.True (flashed && shaken);
+		Fire.OnPointerUp (new PointerEventData ());
+		Engine.Run (0.5f);
+		Assert.Equal (rest, Camera.main.transform.localPosition);
 	}
 
 	[Fact]
