@@ -441,6 +441,7 @@ public static class Scenes
 	{
 		var coin = Add<CoinScript> (name, tag: "Coin", active: false);
 		coin.gameObject.AddComponent<CapsuleCollider> ().enabled = false;
+		coin.gameObject.AddComponent<Rigidbody> ();
 		kind (coin);
 		return coin;
 	}
@@ -452,6 +453,7 @@ public static class Scenes
 	{
 		GameObject g = Prefab (name, "Coin");
 		g.AddComponent<CapsuleCollider> ().enabled = false;
+		g.AddComponent<Rigidbody> ();
 		var coin = g.AddComponent<CoinScript> ();
 		coin.coinPow = coin.rotate = true;
 		coin.MoneyValue = value;

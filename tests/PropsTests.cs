@@ -52,25 +52,27 @@ public class PropsTests
 	}
 
 	[Fact]
-	public void BlenderRunsWhilePressedAndBlastsCoins ()
+	public void BlenderRunsWhilePressedAndBlastsTheLevelsCoins ()
 	{
 		World.Fresh ();
+		var logic = World.ToLevel (4);
 		Blender blender = null;
-		Rigidbody coin = null;
+		var at = new Vector3 (20, -9.127f, 0);
 		Engine.Build (() => {
-			Add<Camera> ("Camera", new Vector3 (0, 0, -10), "MainCamera");
-			blender = Add<Blender> ("Blender", new Vector3 (3, 0, 0));
+			blender = Add<Blender> ("Blender", at);
 			blender.gameObject.AddComponent<AudioSource> ();
-			blender.blade = Obj ("Blade", new Vector3 (3, 0, 0)).transform;
-			blender.jug = Obj ("Jug", new Vector3 (3, 0, 0)).transform;
-			blender.button = Obj ("Button", new Vector3 (3, -1, 0)).transform;
+			blender.blade = Obj ("Blade", at).transform;
+			blender.jug = Obj ("Jug", at).transform;
+			blender.button = Obj ("Button", at).transform;
 			blender.bulb = Add<SpriteRenderer> ("Bulb");
 			Add<ParticleSystem> ("Juice", parent: blender.transform);
-			Add<SphereCollider> ("Switch", tag: "Car");
-			coin = Add<Rigidbody> ("Coin", new Vector3 (5, 0, 0), "Coin");
-			coin.gameObject.AddComponent<SphereCollider> ();
+			Transform eye = Camera.main.transform;
+			Add<SphereCollider> ("Switch", eye.position + eye.forward, "Car");
 		});
-		Engine.Frame (1 / 60f);
+		logic.SpawnCoin (at + new Vector3 (2, 0, 0));
+		var coin = Object.FindObjectsOfType<CoinScript> ().Single (c => c.iniPos.x == at.x + 2).GetComponent<Rigidbody> ();
+		// Its collider turns on 1 s after the drop.
+		Engine.Run (1);
 		Input.mousePosition = new Vector3 (Screen.width / 2, Screen.height / 2, 0);
 		Input.mouseDown[0] = true;
 		Engine.Frame (1 / 60f);
