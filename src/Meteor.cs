@@ -29,7 +29,10 @@ public class Meteor : MonoBehaviour {
 	}
 
 	void fader(){
-		activeColor.a = 0;
+		// The ground starts clear at the next activation and fades in to activeColor again.
+		Color faded = ground.color;
+		faded.a = 0;
+		ground.color = faded;
 	}
 
 	void Disable(){

@@ -221,7 +221,7 @@ public class WPNCamControl : MonoBehaviour {
 	{
 		currentId--;
 		// Wraps below 0 to the last gun. After BackButton this also lands on the last gun.
-		if(currentId == -1)
+		if(currentId < 0)
 			currentId = gun.Length-1;
 		
 		target = gun[currentId].position;

@@ -36,7 +36,7 @@ public class ZombiePlan : MonoBehaviour
 		int Rand = Random.Range(1, 101);
 		GameObject gen_ = null;
 		
-		// Each band covers 20 values; Rand 100 falls outside every branch.
+		// Bands of 20 values; Cool takes 80 to 100, which is 21%.
 		if(Rand < 20)
 			gen_ = (MyObjectPool.myPool.GetBeard());
 		else if(Rand < 40)
@@ -45,7 +45,7 @@ public class ZombiePlan : MonoBehaviour
 			gen_ = (MyObjectPool.myPool.GetCitizen());
 		else if(Rand < 80)
 			gen_ = (MyObjectPool.myPool.GetRunner());
-		else if(Rand < 100)
+		else
 			gen_ = (MyObjectPool.myPool.GetCool());
 
 		return gen_;

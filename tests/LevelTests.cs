@@ -48,6 +48,7 @@ public class LevelTests
 		Assert.Equal (logic.waveLength.ToString (), Hud ("Remaining"));
 		Assert.InRange (logic.waveLength, 4, 8);
 		Assert.True (logic.coinChest.activeSelf);
+		Assert.All (Enumerable.Range (0, 2000).Select (i => ZombiePlan.zPlan.Wave2 ()), Assert.NotNull);
 	}
 
 	[Fact]

@@ -223,6 +223,10 @@ public class PropsTests
 		Assert.True (meteor.GetComponent<SpriteRenderer> ().color.r > 0.9f);
 		Engine.Run (1.05f);
 		Assert.False (meteor.gameObject.activeSelf);
+
+		meteor.gameObject.SetActive (true);
+		Engine.Run (1);
+		Assert.True (meteor.GetComponent<SpriteRenderer> ().color.a > 0.9f);
 	}
 
 	[Fact]

@@ -139,6 +139,9 @@ public class ShopTests
 		shop.BackButton ();
 		Assert.False (shop.canvasAnim.GetBool ("Zoom"));
 		Assert.Equal (1, PlayerMaker.maker.currentWeapon);
+		shop.PrevGun ();
+		Assert.Equal ("RocketLauncher", shop.weaponName.text);
+		shop.BackButton ();
 		shop.BackButton ();
 		Load (2);
 		Assert.True (World.Find<CharacterSelecter> ().Weapons[1].activeSelf);
