@@ -219,7 +219,7 @@ public class CharacterSelecter : MonoBehaviour {
         {
             BinaryFormatter bf = new BinaryFormatter();
             bf.Binder = new ShopDataBinder();
-            FileStream file = File.Open(Application.persistentDataPath + "/MapData.sam", FileMode.Open);
+            using FileStream file = File.Open(Application.persistentDataPath + "/MapData.sam", FileMode.Open);
             MapData data = (MapData)bf.Deserialize(file);
             int stop = 0;
 
@@ -280,7 +280,7 @@ public class CharacterSelecter : MonoBehaviour {
         {
             BinaryFormatter bf = new BinaryFormatter();
             bf.Binder = new ShopDataBinder();
-            FileStream file = File.Open(Application.persistentDataPath + "/HeroData.sam", FileMode.Open);
+            using FileStream file = File.Open(Application.persistentDataPath + "/HeroData.sam", FileMode.Open);
             HeroData data = (HeroData)bf.Deserialize(file);
             int stop = 0;
             // Same min-length rule as LoadMaps. Extra saved entries are ignored.
@@ -313,7 +313,7 @@ public class CharacterSelecter : MonoBehaviour {
         {
             BinaryFormatter bf = new BinaryFormatter();
             bf.Binder = new ShopDataBinder();
-            FileStream file = File.Open(Application.persistentDataPath + "/CurWPNData.sam", FileMode.Open);
+            using FileStream file = File.Open(Application.persistentDataPath + "/CurWPNData.sam", FileMode.Open);
             CurWeapon data = (CurWeapon)bf.Deserialize(file);
             selectedWeaponId = data.selectedWeapon;
             file.Close();

@@ -11,6 +11,8 @@ public class FlyController : MonoBehaviour {
 
     void OnEnable () {
         iniPos=transform.position;
+        // Each enable restarts the one repeating Move, so they do not stack.
+        CancelInvoke("Move");
         InvokeRepeating("Move",0,0.4f);
     }
     

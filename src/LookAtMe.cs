@@ -24,6 +24,8 @@ public Sprite[] msgs;
 		target = GameObject.FindGameObjectWithTag("Player").transform;
 		s = bubble.GetComponent<SpriteRenderer>();
 		s.sprite = msgs[Random.Range(0,msgs.Length)];
+		// Drops the TurnOff that OnEnable scheduled, so one show and hide cycle runs.
+		CancelInvoke("TurnOff");
 		TurnOff();
 	}
 

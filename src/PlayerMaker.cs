@@ -194,7 +194,7 @@ public class PlayerMaker : MonoBehaviour {
 		{
 			var bf = new BinaryFormatter();
 			bf.Binder = new SaveDataBinder();
-			var file = File.Open(Application.persistentDataPath + "/Bank.panda", FileMode.Open);
+			using var file = File.Open(Application.persistentDataPath + "/Bank.panda", FileMode.Open);
 			var savedData = (CoinBank)bf.Deserialize(file);
 			MyMoney = savedData.totalCoins;
 			file.Close();
@@ -219,7 +219,7 @@ public class PlayerMaker : MonoBehaviour {
         {
             var bf = new BinaryFormatter();
             bf.Binder = new SaveDataBinder();
-            var file = File.Open(Application.persistentDataPath + "/Extra.panda", FileMode.Open);
+            using var file = File.Open(Application.persistentDataPath + "/Extra.panda", FileMode.Open);
             var savedData = (SaveExtraClass)bf.Deserialize(file);
             showRateOption = savedData.showReview;
             file.Close();

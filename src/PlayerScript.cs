@@ -132,7 +132,11 @@ public class PlayerScript : MonoBehaviour
     {
         anim.speed = 2;
         xSpeed = 2;
-        footDelay = footDelay / 2;
+        // A pickup while already fast restarts the timer and keeps the halved delay.
+        if (IsInvoking("Speed1x"))
+            CancelInvoke("Speed1x");
+        else
+            footDelay = footDelay / 2;
         Invoke("Speed1x", dur);
         FollowCam.folCam.FastMO(1.1f);
     }
@@ -399,6 +403,7 @@ public class PlayerScript : MonoBehaviour
                 {
                     shieldActive = true;
                     shield.gameObject.SetActive(true);
+                    CancelInvoke("DeactivateShield");
                     Invoke("DeactivateShield", powUIManager.shieldTime);
                     powUIManager.ActivateShieldPow();
                 }

@@ -286,7 +286,7 @@ public class WPNCamControl : MonoBehaviour {
 			BinaryFormatter bf=new BinaryFormatter ();
 			// The binder only lets WeaponData be read from the file; any other type name throws.
 			bf.Binder = new WeaponDataBinder();
-			FileStream fs=File.Open (Application.persistentDataPath + "/WeaponData.sam", FileMode.Open);
+			using FileStream fs=File.Open (Application.persistentDataPath + "/WeaponData.sam", FileMode.Open);
 			WeaponData saveData = (WeaponData)bf.Deserialize (fs);
 
 			for(int i = 0; i < gun.Length; i++)
