@@ -5,7 +5,7 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Moving and shooting (J13), enemies (J14), pickups and power-ups (J15).</summary>
+/// <summary>Moving and shooting, enemies, pickups and power-ups.</summary>
 public class CombatTests
 {
 	static WeaponControl Gun => GameObject.FindGameObjectWithTag ("RealWPN").GetComponent<WeaponControl> ();

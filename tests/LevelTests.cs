@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>The wave level (J11), the endless level (J12), death and results (J16), pause and cameras (J17).</summary>
+/// <summary>The wave level, the endless level, death and results, pause and cameras.</summary>
 public class LevelTests
 {
 	static string Hud (string name) => World.Named<Text> (name).text;

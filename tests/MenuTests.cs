@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>The main menu (J2), gift coins (J3), the coin doubler (J4) and the loading screen (J10).</summary>
+/// <summary>The main menu, gift coins, the coin doubler and the loading screen.</summary>
 public class MenuTests
 {
 	[Fact]

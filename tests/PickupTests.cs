@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Coins, the chest and the power-ups (J15).</summary>
+/// <summary>Coins, the chest and the power-ups.</summary>
 public class PickupTests
 {
 	static CoinScript PickUp (GameObject item)

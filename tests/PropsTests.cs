@@ -4,7 +4,7 @@ using System.Reflection;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The level props (J18), each given the few objects its script looks up.</summary>
+/// <summary>The level props, each given the few objects its script looks up.</summary>
 public class PropsTests
 {
 	static GameObject Obj (string name, Vector3 position = default, string tag = null, Transform parent = null)

@@ -9,7 +9,7 @@ using UnityEngine.Purchasing;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>The hero shop (J5), maps (J6), weapon shop (J7), settings and stats (J8), purchases (J9) and the saves.</summary>
+/// <summary>The hero shop, maps, weapon shop, settings and stats, purchases and the saves.</summary>
 public class ShopTests
 {
 	static void Frame () => Engine.Frame (1 / 60f);
