@@ -54,15 +54,15 @@ public class Bull : MonoBehaviour {
 	}
 
 	void Shine () {
-		int made = Random.Range(1,101); Color newCol;
+		int roll = Random.Range(1,101); Color newCol;
 
 		// Random.Range(1,101) yields 1..100, so red, blue and green get 24 values each and yellow
 		// gets 26.
-		if (made < 25)
+		if (roll < 25)
 			newCol = Color.red;
-		else if (made < 50)
+		else if (roll < 50)
 			newCol = Color.blue;
-		else if (made < 75)
+		else if (roll < 75)
 			newCol = Color.green;
 		else
 			newCol = Color.yellow;

@@ -54,7 +54,7 @@ public class CarSystem : MonoBehaviour
 	void SpawnNewCar (GameObject c)
 	{
 		c.transform.position = spawnPos.position;
-		c.transform.eulerAngles = new Vector3 (0f, (float)turn, 0f);
+		c.transform.eulerAngles = new Vector3 (0f, turn, 0f);
 		c.GetComponent<Destructy> ().speed = Random.Range (-3, -2);
 		c.SetActive (true);
 

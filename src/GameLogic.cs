@@ -341,8 +341,8 @@ public class GameLogic : MonoBehaviour {
             aud.Play();
             waveNum++;
             waveText.text="WAVE "+waveNum;
-            // Runs after diedZoms is reset but before... since DifficultyUpgrade already raised
-            // waveLength, this shows the full new wave size.
+            // Runs after diedZoms is reset and DifficultyUpgrade has raised waveLength, so this shows
+            // the full new wave size.
             zomsRemain.text=(waveLength-diedZoms).ToString();
             WaveClearFX();
         }

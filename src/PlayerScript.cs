@@ -271,7 +271,7 @@ public class PlayerScript : MonoBehaviour
         uiAnim.SetBool("Died", true);
         foreach (Rigidbody rigid in rigids)
         {
-            rigid.isKinematic = false; ;
+            rigid.isKinematic = false;
         }
         health = 0;
         UpdateHealthBar();

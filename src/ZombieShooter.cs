@@ -36,11 +36,9 @@ public class ZombieShooter : MonoBehaviour {
 	}
 
 	public void Shoot(){
-		GameObject z;
 		// Integer Random.Range excludes the max, so n stays a valid index; an empty array throws.
 		int n = Random.Range (0, zombie.Length);
-		z = zombie[n];
-		GameObject bullet = Instantiate (z,transform.position, Quaternion.identity) as GameObject;
+		GameObject bullet = Instantiate (zombie[n],transform.position, Quaternion.identity) as GameObject;
 
 		// Prefabs in zombie must have a child named "Hips" with a Rigidbody, or this throws.
 		bullet.transform.FindChild ("Hips").GetComponent<Rigidbody> ().AddForce (force, ForceMode.Impulse);
